@@ -32,8 +32,9 @@ public class FlyingBot : DestroyableObject
         attackDelay += Random.Range(-attackDelay * 0.3f, attackDelay * 0.3f);
     }
 
-    void Start()
+    protected override void Start()
     {
+        base.Start();
         SM = GetComponent<SmoothLookAt>();
         SM.target = target;
 

@@ -12,10 +12,12 @@ public class Player : PlayerDestroyableObject
         curWeapon = FindObjectOfType<GunWeapon>().GetComponent<GunWeapon>();
     }
 
-    void Update()
+    protected override void Update()
     {
         if (NGameMenu.Instance.State != NGameMenu.GameState.STARTED)
             return;
+
+        base.Update();
 
         // The label is refreshed only while the round is running.
         this.healthLabel.text = Localizator.GetString("Health") + ": " + currentHealth.ToString();

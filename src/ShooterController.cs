@@ -34,9 +34,9 @@ public class ShooterController : MonoBehaviour
     {
         get
         {
-            // Both limits are inclusive: with maxCountOfEnemy 3, spawning continues while
-            // spawnedEnemy is 0 to 3.
-            if (existingEnemy <= maxExistngEnemy && spawnedEnemy <= maxCountOfEnemy)
+            // Both limits are maxima: with maxCountOfEnemy 3, spawning continues while
+            // spawnedEnemy is 0 to 2.
+            if (existingEnemy < maxExistngEnemy && spawnedEnemy < maxCountOfEnemy)
             {
                 return true;
             }

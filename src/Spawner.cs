@@ -39,6 +39,8 @@ public class Spawner : MonoBehaviour
             Vector3 _position = new Vector3(tform.position.x + Random.Range(-spawnSpread, spawnSpread + 1),
                                             tform.position.y,
                                           tform.position.z + Random.Range(-spawnSpread, spawnSpread + 1));
+            // FlyingBot.Awake keeps target as its waypoint and runs inside Instantiate, so it is set first.
+            botPrefab.GetComponent<FlyingBot>().target = botTarget;
             GameObject bot = (GameObject)Instantiate(botPrefab, _position, botPrefab.transform.rotation);
         }
     }
