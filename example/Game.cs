@@ -164,7 +164,7 @@ public static class Game
         go.transform.LookAt(target);
         BotMachinegun gun = go.AddComponent<BotMachinegun>();
         gun.target = target;
-        gun.shotPoint = Place(new GameObject("TurretShotPoint"), 0, 0, 0).transform;
+        gun.shotPoint = new GameObject("TurretShotPoint").transform;
         gun.shotPoint.position = go.transform.position + go.transform.forward;
         gun.bulletPrefab = BulletPrefab(5);
         gun.fireForce = 30f;
