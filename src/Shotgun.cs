@@ -36,6 +36,10 @@ public class Shotgun : MonoBehaviour {
 
 	void Start () {
 		tform = transform;
+		
+		energy = maxEnergy;
+		
+		reloadTime = (anime[reloadAnim.name].length * 0.9f);
 	}
 
 	void Update () {

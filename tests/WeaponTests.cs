@@ -111,7 +111,10 @@ public class WeaponTests : SceneTest
 
         Run(0.02f);
         Assert.Equal(Game.reload, LastSound);
-        Fire(go, 24);
+        // The reload starts after the shot at 0.5 s and refills at 0.9 s of its 1 s clip: no shot before 1.4 s.
+        Fire(go, 38);
+        Assert.Equal(20, All<Bullet>().Length);
+        Fire(go, 4);
         Assert.Equal(40, All<Bullet>().Length);
     }
 
