@@ -57,9 +57,9 @@ public class BotMachinegun : MonoBehaviour
         {
             readyToFire = false;
             timer = 0;
-            // Spread is in degrees from -fireSpread to fireSpread + 1, e.g. 2 gives -2 to 3.
-            float shotSpreadX = Random.Range(-fireSpread, fireSpread + 1);
-            float shotSpreadY = Random.Range(-fireSpread, fireSpread + 1);
+            // Spread is in degrees from -fireSpread to fireSpread, e.g. 2 gives -2 to 2.
+            float shotSpreadX = Random.Range(-fireSpread, fireSpread);
+            float shotSpreadY = Random.Range(-fireSpread, fireSpread);
             Vector3 _position;
             if (shotPoint)
             {

@@ -19,6 +19,10 @@ public class DestroyableObject : MonoBehaviour
 
     public virtual void TakeDamage(int damage)
     {
+        // An object already killed and waiting destroyTime for removal is not killed again.
+        if (currentHealth <= 0)
+            return;
+
         currentHealth -= damage;
         // Kill runs while health may still be negative; it is clamped to zero afterwards.
         if (currentHealth <= 0)

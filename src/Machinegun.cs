@@ -59,9 +59,9 @@ public class Machinegun : MonoBehaviour {
 			// Each shot costs one unit, so maxEnergy 30 gives 30 shots.
 			energy--;
 
-			// With fireSpread 2 the offset falls between -2 and 3 degrees.
-			float spreadX = Random.Range(-fireSpread, fireSpread + 1);
-			float spreadY = Random.Range(-fireSpread, fireSpread + 1);
+			// With fireSpread 2 the offset falls between -2 and 2 degrees.
+			float spreadX = Random.Range(-fireSpread, fireSpread);
+			float spreadY = Random.Range(-fireSpread, fireSpread);
 			
 			Vector3 spawnPos;
 			
@@ -81,7 +81,7 @@ public class Machinegun : MonoBehaviour {
 			o.rigidbody.AddForce(o.transform.forward * fireForce, ForceMode.Impulse);
 			
 			if (shotFlash) {
-				GameObject f = Instantiate(flash, shotPoint.position, Quaternion.identity) as GameObject;
+				GameObject f = Instantiate(flash, spawnPos, Quaternion.identity) as GameObject;
 				Destroy(f, 0.02f);
 			}
 			
@@ -115,7 +115,8 @@ public class Machinegun : MonoBehaviour {
 			
 			reloadTimer = anime[reloadAnim.name].time;
 			
-			if (reloadSound) {
+			// The sound plays once, in the frame the reload clip starts.
+			if (reloadSound && reloadTimer == 0) {
 				SoundPlayer.PlaySound(reloadSound.name);
 			}
 			

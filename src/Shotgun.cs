@@ -70,7 +70,7 @@ public class Shotgun : MonoBehaviour {
 			}
 
 			if (shotFlash) {
-				GameObject f = Instantiate(flash, shotPoint.position, Quaternion.identity) as GameObject;
+				GameObject f = Instantiate(flash, shotPoint ? shotPoint.position : tform.position + tform.forward + tform.right - tform.up, Quaternion.identity) as GameObject;
 				Destroy(f, 0.02f);
 			}
 			
@@ -79,10 +79,10 @@ public class Shotgun : MonoBehaviour {
 			}
 
 			for (int i = 0; i < bulletsPerShot; i++) {
-				float spreadX = Random.Range(-fireSpread, fireSpread + 1);
+				float spreadX = Random.Range(-fireSpread, fireSpread);
 				// Yaw spread is twice the pitch spread. With fireSpread 2, pitch falls between -2
-				// and 3 degrees and yaw between -4 and 5.
-				float spreadY = Random.Range(-fireSpread * 2, fireSpread * 2 + 1);
+				// and 2 degrees and yaw between -4 and 4.
+				float spreadY = Random.Range(-fireSpread * 2, fireSpread * 2);
 				
 				Vector3 spawnPos;
 				
@@ -118,7 +118,8 @@ public class Shotgun : MonoBehaviour {
 			
 			reloadTimer = anime[reloadAnim.name].time;
 			
-			if (reloadSound) {
+			// The sound plays once, in the frame the reload clip starts.
+			if (reloadSound && reloadTimer == 0) {
 				SoundPlayer.PlaySound(reloadSound.name);
 			}
 

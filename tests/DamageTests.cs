@@ -26,6 +26,8 @@ public class DamageTests : SceneTest
         bots[0].TakeDamage(10);
         Assert.Equal(0, bots[0].currentHealth);
         Assert.Equal(Game.death, LastSound);
+        // A dead bot hit again before its removal is not killed twice.
+        bots[0].TakeDamage(10);
         Assert.Equal(1, controller.killedEnemy);
         Assert.Equal(3, controller.existingEnemy);
         bots[1].TakeDamage(70);

@@ -71,12 +71,20 @@ public class WeaponTests : SceneTest
         gun.anime = go.AddComponent<Animation>();
         gun.reloadAnim = Game.Anim(gun.anime, "reload", 1f);
         gun.reloadSound = Game.reload;
+        // Without a shot point the flash shows where the bullet spawns.
+        gun.shotFlash = true;
+        gun.flash = Engine.Prefab("Flash");
         Fire(go, 2);
+        Assert.True(InScene("Flash(Clone)"));
         float full = gun.material.GetFloat("_Luminance");
-        // The clip's 0.9 s from the frame the energy ran out is not over at 45 frames.
-        Fire(go, 43);
-        Assert.Equal(3, All<Bullet>().Length);
+        Fire(go, 2);
         Assert.Equal(Game.reload, LastSound);
+        // The reload sound plays once, as the reload starts.
+        SoundPlayer.PlaySound("death");
+        // The clip's 0.9 s from the frame the energy ran out is not over at 45 frames.
+        Fire(go, 41);
+        Assert.Equal(3, All<Bullet>().Length);
+        Assert.Equal(Game.death, LastSound);
         float empty = gun.material.GetFloat("_Luminance");
         Assert.True(empty < full);
 
@@ -100,14 +108,16 @@ public class WeaponTests : SceneTest
         gun.anime = go.AddComponent<Animation>();
         gun.reloadAnim = Game.Anim(gun.anime, "reload", 1f);
         gun.reloadSound = Game.reload;
+        gun.shotFlash = true;
+        gun.flash = Engine.Prefab("Flash");
         Fire(go, 30);
         Bullet[] pellets = All<Bullet>();
         Assert.Equal(20, pellets.Length);
         float[] pitch = pellets.Select(p => Signed(p.transform.eulerAngles.x)).ToArray();
         float[] yaw = pellets.Select(p => Signed(p.transform.eulerAngles.y)).ToArray();
-        Assert.All(pitch, x => Assert.InRange(x, -2.01f, 3.01f));
-        Assert.All(yaw, y => Assert.InRange(y, -4.01f, 5.01f));
-        Assert.Contains(yaw, y => y < -2.01f || y > 3.01f);
+        Assert.All(pitch, x => Assert.InRange(x, -2.01f, 2.01f));
+        Assert.All(yaw, y => Assert.InRange(y, -4.01f, 4.01f));
+        Assert.Contains(yaw, y => y < -2.01f || y > 2.01f);
 
         Run(0.02f);
         Assert.Equal(Game.reload, LastSound);
