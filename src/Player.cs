@@ -9,7 +9,7 @@ public class Player : PlayerDestroyableObject
     {
         base.Start();
         // Uses the first GunWeapon found in the scene.
-        curWeapon = FindObjectOfType<GunWeapon>().GetComponent<GunWeapon>();
+        curWeapon = FindObjectOfType<GunWeapon>();
     }
 
     protected override void Update()

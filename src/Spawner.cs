@@ -41,7 +41,7 @@ public class Spawner : MonoBehaviour
                                           tform.position.z + Random.Range(-spawnSpread, spawnSpread + 1));
             // FlyingBot.Awake keeps target as its waypoint and runs inside Instantiate, so it is set first.
             botPrefab.GetComponent<FlyingBot>().target = botTarget;
-            GameObject bot = (GameObject)Instantiate(botPrefab, _position, botPrefab.transform.rotation);
+            Instantiate(botPrefab, _position, botPrefab.transform.rotation);
         }
     }
 }
